@@ -15,6 +15,7 @@ namespace ubbchange
 
         public object ubb(string vstr)
         {
+            if (vstr == "") return vstr;
             vstr = Strings.Replace(vstr, "<", "&lt;", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ">", "&gt;", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, " ", "&nbsp;", 1, -1, CompareMethod.Binary);
@@ -27,7 +28,7 @@ namespace ubbchange
             vstr = Strings.Replace(vstr, ":(", "<img src=image/em2.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ":o", "<img src=image/em3.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ":D", "<img src=image/em4.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
-            vstr = Strings.Replace(vstr, ";)", "<img src=image/em5.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
+            vstr = System.Text.RegularExpressions.Regex.Replace(vstr, "(?<!&[a-z]+);\\)", "<img src=image/em5.gif border=0 align=absmiddle>");
             vstr = Strings.Replace(vstr, ":p", "<img src=image/em6.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ":cool:", "<img src=image/em7.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ":mad:", "<img src=image/em8.gif border=0 align=absmiddle>", 1, -1, CompareMethod.Binary);
@@ -65,12 +66,12 @@ namespace ubbchange
             vstr = r1.Replace(vstr, "<br><a onfocus=this.blur() href=$1://$2 target=_blank><IMG SRC=$1://$2 border=0 alt=按此在新窗口浏览图片 onload=javascript:if(this.width>screen.width-333)this.width=screen.width-333></a>");
             r1 = new System.Text.RegularExpressions.Regex("\\[url=(http:\\/\\/.[^\\[]*)\\](.[^\\[]*)(\\[\\/url\\])");
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$2</a>");
-            r1 = new System.Text.RegularExpressions.Regex("^(http://[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]+)");
+            r1 = new System.Text.RegularExpressions.Regex("^(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!])+)");
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$1</a>");
             r1 = new System.Text.RegularExpressions.Regex("(http://[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]+)$");
             vstr = r1.Replace(vstr, "<a target=_blank href=$1>$1</a>");
-            r1 = new System.Text.RegularExpressions.Regex("[^>=](http://[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]+)");
-            vstr = r1.Replace(vstr, "<a target=_blank href=$1>$1</a>");
+            r1 = new System.Text.RegularExpressions.Regex("([^>=])(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!])+)");
+            vstr = r1.Replace(vstr, "$1<a target=_blank href=$2>$2</a>");
             r1 = new System.Text.RegularExpressions.Regex("\\[color=(.[^\\[]*)\\](.[^\\[]*)\\[\\/color\\]");
             vstr = r1.Replace(vstr, "<font color=$1>$2</font>");
             r1 = new System.Text.RegularExpressions.Regex("\\[u\\](.*)\\[\\/u\\]");

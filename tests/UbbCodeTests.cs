@@ -13,11 +13,19 @@ namespace ubbchange.Tests
         }
 
         [Fact]
+        public void EmptyTextGivesEmptyHtml()
+        {
+            Assert.Equal("", Ubb(""));
+        }
+
+        [Fact]
         public void J2_TurnsSmileysIntoImages()
         {
             string Img(string n) => "<img src=image/" + n + ".gif border=0 align=absmiddle>";
             Assert.Equal(string.Join("&nbsp;", Img("em1"), Img("em2"), Img("em3"), Img("em4"), Img("em5"), Img("em6"), Img("em7"), Img("em8"), Img("em9"), Img("em0"), Img("em/em12")),
                 Ubb(":) :( :o :D ;) :p :cool: :mad: :eek: :?: [em12]"));
+            // the ';' that ends an escaped character is no wink
+            Assert.Equal("alert(&apos;x&apos;)&nbsp;(&nbsp;y&nbsp;)&nbsp;ok&nbsp;" + Img("em5"), Ubb("alert('x') ( y ) ok ;)"));
         }
 
         [Fact]
@@ -32,7 +40,10 @@ namespace ubbchange.Tests
         [InlineData("[url=http://b.com]B[/url]", "<a href=http://b.com target=_blank>B</a>")]
         [InlineData("[email]x@y.z[/email]", "<a href=mailto:x@y.z TARGET=_blank>x@y.z</a>")]
         [InlineData("http://a.com", "<a href=http://a.com target=_blank>http://a.com</a>")]
+        [InlineData("http://a.com/x now", "<a href=http://a.com/x target=_blank>http://a.com/x</a>&nbsp;now")]
         [InlineData("see http://a.com/x", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>")]
+        [InlineData("see http://a.com/x now", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>&nbsp;now")]
+        [InlineData("go http://a.com/?a=1&b=2 ok", "go&nbsp;<a target=_blank href=http://a.com/?a=1&b=2>http://a.com/?a=1&b=2</a>&nbsp;ok")]
         public void J4_TurnsLinksIntoAnchors(string text, string html)
         {
             Assert.Equal(html, Ubb(text));
