@@ -16,6 +16,7 @@ namespace ubbchange
         public object ubb(string vstr)
         {
             if (vstr == "") return vstr;
+            vstr = Strings.Replace(vstr, "&", "&amp;", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, "<", "&lt;", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, ">", "&gt;", 1, -1, CompareMethod.Binary);
             vstr = Strings.Replace(vstr, " ", "&nbsp;", 1, -1, CompareMethod.Binary);
@@ -63,29 +64,29 @@ namespace ubbchange
             r1 = new System.Text.RegularExpressions.Regex("\\[email\\](.[^\\[]*)\\[\\/email\\]");
             vstr = r1.Replace(vstr, "<a href=mailto:$1 TARGET=_blank>$1</a>");
             r1 = new System.Text.RegularExpressions.Regex("\\[img\\](http|https|ftp):\\/\\/(.[^\\[]*)\\[\\/img\\]");
-            vstr = r1.Replace(vstr, "<br><a onfocus=this.blur() href=$1://$2 target=_blank><IMG SRC=$1://$2 border=0 alt=按此在新窗口浏览图片 onload=javascript:if(this.width>screen.width-333)this.width=screen.width-333></a>");
+            vstr = r1.Replace(vstr, "<br><a onfocus=this.blur() href=$1://$2 target=_blank><IMG SRC=$1://$2 border=0 alt=按此在新窗口浏览图片 onload='javascript:if(this.width>screen.width-333)this.width=screen.width-333'></a>");
             r1 = new System.Text.RegularExpressions.Regex("\\[url=(http:\\/\\/.[^\\[]*)\\](.[^\\[]*)(\\[\\/url\\])");
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$2</a>");
-            r1 = new System.Text.RegularExpressions.Regex("^(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!])+)");
+            r1 = new System.Text.RegularExpressions.Regex("^(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]|&amp;)+)");
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$1</a>");
             r1 = new System.Text.RegularExpressions.Regex("(http://[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]+)$");
             vstr = r1.Replace(vstr, "<a target=_blank href=$1>$1</a>");
-            r1 = new System.Text.RegularExpressions.Regex("([^>=])(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!])+)");
+            r1 = new System.Text.RegularExpressions.Regex("([^>=])(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]|&amp;)+)");
             vstr = r1.Replace(vstr, "$1<a target=_blank href=$2>$2</a>");
             r1 = new System.Text.RegularExpressions.Regex("\\[color=(.[^\\[]*)\\](.[^\\[]*)\\[\\/color\\]");
             vstr = r1.Replace(vstr, "<font color=$1>$2</font>");
-            r1 = new System.Text.RegularExpressions.Regex("\\[u\\](.*)\\[\\/u\\]");
+            r1 = new System.Text.RegularExpressions.Regex("\\[u\\](.*?)\\[\\/u\\]");
             vstr = r1.Replace(vstr, "<u>$1</u>");
 
-            r1 = new System.Text.RegularExpressions.Regex("\\[b\\](.*)\\[\\/b\\]");
+            r1 = new System.Text.RegularExpressions.Regex("\\[b\\](.*?)\\[\\/b\\]");
             vstr = r1.Replace(vstr, "<b>$1</b>");
-            r1 = new System.Text.RegularExpressions.Regex("\\[i\\](.*)\\[\\/i\\]");
+            r1 = new System.Text.RegularExpressions.Regex("\\[i\\](.*?)\\[\\/i\\]");
             vstr = r1.Replace(vstr, "<i>$1</i>");
             r1 = new System.Text.RegularExpressions.Regex("\\[fly\\](.*)\\[\\/fly\\]");
             vstr = r1.Replace(vstr, "<marquee width=80% behavior=alternate scrollamount=3>$1</marquee>");
             r1 = new System.Text.RegularExpressions.Regex("\\[shadow=*(#*[a-z0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/shadow\\]");
             vstr = r1.Replace(vstr, "<span style=filter: Shadow(Color=$1, Direction=$2)>$3</span>");
-            r1 = new System.Text.RegularExpressions.Regex("\\[code\\](.*)\\[\\/code\\]");
+            r1 = new System.Text.RegularExpressions.Regex("\\[code\\](.*?)\\[\\/code\\]");
             vstr = r1.Replace(vstr, "<table width=80% border=0 cellpadding=2 cellspacing=0 bgcolor=#99FFCC style=border:1px solid #000000;font-size:9pt;font-family:tahoma><tr><td>$1</td></tr></table>");
             r1 = new System.Text.RegularExpressions.Regex("(\\[falsh\\])(.*?)(\\[\\/falsh\\])");
             vstr = r1.Replace(vstr, "<OBJECT codeBase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 width=500 height=400><PARAM NAME=movie VALUE=$2><PARAM NAME=quality VALUE=high><embed src=$2 quality=high pluginspage='http://www.macromedia.com/go/getflashplayer' type='application/x-shockwave-flash' width=500 height=400>$2</embed></OBJECT>");
@@ -99,9 +100,9 @@ namespace ubbchange
             vstr = r1.Replace(vstr, "<object align=middle classid=CLSID:22d6f312-b0f6-11d0-94ab-0080c74c7e95 class=OBJECT id=MediaPlayer width=$1 height=$2 ><param name=ShowStatusBar value=-1><param name=Filename value=$3><embed type=application/x-oleobject codebase=http://activex.microsoft.com/activex/controls/mplayer/en/nsmp2inf.cab#Version=5,1,52,701 flename=mp src=$3  width=$1 height=$2></embed></object>");
             r1 = new System.Text.RegularExpressions.Regex("\\[qt=*([0-9]*),*([0-9]*)\\](.[^\\[]*)\\[\\/qt]");
             vstr = r1.Replace(vstr, "<embed src=$3 width=$1 height=$2 autoplay=true loop=false controller=true playeveryframe=false cache=false scale=TOFIT bgcolor=#000000 kioskmode=false targetcache=false pluginspage=http://www.apple.com/quicktime/>");
-            r1 = new System.Text.RegularExpressions.Regex("(\\[QUOTE\\])(.*)(\\[\\/QUOTE\\])");
+            r1 = new System.Text.RegularExpressions.Regex("(\\[QUOTE\\])(.*?)(\\[\\/QUOTE\\])");
             vstr = r1.Replace(vstr, "<table cellpadding=0 cellspacing=0 border=1 WIDTH=94% bordercolor=#000000 bgcolor=#7298C6 align=center><tr><td><table width=100% cellpadding=5 cellspacing=1 border=0><TR><TD>$2</table></table><br>");
-            r1 = new System.Text.RegularExpressions.Regex("(\\[move\\])(.*)(\\[\\/move\\])");
+            r1 = new System.Text.RegularExpressions.Regex("(\\[move\\])(.*?)(\\[\\/move\\])");
             vstr = r1.Replace(vstr, "<marquee scrollamount=3>$2</marquee>");
             r1 = new System.Text.RegularExpressions.Regex("\\[size=([0-5]{1})\\](.[^\\[]*)\\[\\/size\\]");
             vstr = r1.Replace(vstr, "<font size=$1>$2</font>");

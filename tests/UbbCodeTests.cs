@@ -9,7 +9,7 @@ namespace ubbchange.Tests
         [Fact]
         public void J1_EscapesHtmlAndLineBreaks()
         {
-            Assert.Equal("a&lt;b&gt;&nbsp;c&nbsp;&nbsp;d&quot;e&apos;f<BR>g<BR>h&#10;i&#12;j", Ubb("a<b> c\td\"e'f\rg[enter]h\ni\fj"));
+            Assert.Equal("a&lt;b&gt;&nbsp;c&nbsp;&nbsp;d&quot;e&apos;f<BR>g<BR>h&#10;i&#12;j&amp;#60;k", Ubb("a<b> c\td\"e'f\rg[enter]h\ni\fj&#60;k"));
         }
 
         [Fact]
@@ -43,7 +43,7 @@ namespace ubbchange.Tests
         [InlineData("http://a.com/x now", "<a href=http://a.com/x target=_blank>http://a.com/x</a>&nbsp;now")]
         [InlineData("see http://a.com/x", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>")]
         [InlineData("see http://a.com/x now", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>&nbsp;now")]
-        [InlineData("go http://a.com/?a=1&b=2 ok", "go&nbsp;<a target=_blank href=http://a.com/?a=1&b=2>http://a.com/?a=1&b=2</a>&nbsp;ok")]
+        [InlineData("go http://a.com/?a=1&b=2 ok", "go&nbsp;<a target=_blank href=http://a.com/?a=1&amp;b=2>http://a.com/?a=1&amp;b=2</a>&nbsp;ok")]
         public void J4_TurnsLinksIntoAnchors(string text, string html)
         {
             Assert.Equal(html, Ubb(text));
@@ -53,6 +53,7 @@ namespace ubbchange.Tests
         public void J4_ImageIsLinkedOnce()
         {
             Assert.StartsWith("<br><a onfocus=this.blur() href=http://c.com/i.png target=_blank><IMG SRC=http://c.com/i.png border=0 ", Ubb("[img]http://c.com/i.png[/img]"));
+            Assert.EndsWith(" onload='javascript:if(this.width>screen.width-333)this.width=screen.width-333'></a>", Ubb("[img]http://c.com/i.png[/img]"));
         }
 
         [Theory]
@@ -61,6 +62,7 @@ namespace ubbchange.Tests
         [InlineData("[center]m[/center][shadow=red,2]h[/shadow]", "<center>m</center><span style=filter: Shadow(Color=red, Direction=2)>h</span>")]
         [InlineData("[fly]y[/fly][move]v[/move]", "<marquee width=80% behavior=alternate scrollamount=3>y</marquee><marquee scrollamount=3>v</marquee>")]
         [InlineData("[size=9]n[/size]", "[size=9]n[/size]")]
+        [InlineData("[b]1[/b][b]2[/b][i]3[/i][i]4[/i][u]5[/u][u]6[/u][move]7[/move][move]8[/move]", "<b>1</b><b>2</b><i>3</i><i>4</i><u>5</u><u>6</u><marquee scrollamount=3>7</marquee><marquee scrollamount=3>8</marquee>")]
         public void J5_FormatsText(string text, string html)
         {
             Assert.Equal(html, Ubb(text));
@@ -71,6 +73,7 @@ namespace ubbchange.Tests
         {
             Assert.EndsWith("<tr><td>k</td></tr></table>", Ubb("[code]k[/code]"));
             Assert.EndsWith("<TR><TD>q</table></table><br>", Ubb("[QUOTE]q[/QUOTE]"));
+            Assert.DoesNotContain("[", Ubb("[code]k[/code][code]l[/code][QUOTE]q[/QUOTE][QUOTE]r[/QUOTE]"));
         }
 
         [Theory]
