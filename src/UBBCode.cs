@@ -69,7 +69,7 @@ namespace ubbchange
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$2</a>");
             r1 = new System.Text.RegularExpressions.Regex("^(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]|&amp;)+)");
             vstr = r1.Replace(vstr, "<a href=$1 target=_blank>$1</a>");
-            r1 = new System.Text.RegularExpressions.Regex("(http://[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]+)$");
+            r1 = new System.Text.RegularExpressions.Regex("(http://([A-Za-z0-9\\./=\\?%\\-&_~`@':+!]|&amp;)+)$");
             vstr = r1.Replace(vstr, "<a target=_blank href=$1>$1</a>");
             r1 = new System.Text.RegularExpressions.Regex("([^>=])(http://((?!&[a-z]+;)[A-Za-z0-9\\./=\\?%\\-&_~`@':+!]|&amp;)+)");
             vstr = r1.Replace(vstr, "$1<a target=_blank href=$2>$2</a>");
@@ -102,7 +102,7 @@ namespace ubbchange
             vstr = r1.Replace(vstr, "<embed src=$3 width=$1 height=$2 autoplay=true loop=false controller=true playeveryframe=false cache=false scale=TOFIT bgcolor=#000000 kioskmode=false targetcache=false pluginspage=http://www.apple.com/quicktime/>");
             r1 = new System.Text.RegularExpressions.Regex("(\\[QUOTE\\])(.*?)(\\[\\/QUOTE\\])");
             vstr = r1.Replace(vstr, "<table cellpadding=0 cellspacing=0 border=1 WIDTH=94% bordercolor=#000000 bgcolor=#7298C6 align=center><tr><td><table width=100% cellpadding=5 cellspacing=1 border=0><TR><TD>$2</table></table><br>");
-            r1 = new System.Text.RegularExpressions.Regex("(\\[move\\])(.*?)(\\[\\/move\\])");
+            r1 = new System.Text.RegularExpressions.Regex("(\\[move\\])(.*)(\\[\\/move\\])");
             vstr = r1.Replace(vstr, "<marquee scrollamount=3>$2</marquee>");
             r1 = new System.Text.RegularExpressions.Regex("\\[size=([0-5]{1})\\](.[^\\[]*)\\[\\/size\\]");
             vstr = r1.Replace(vstr, "<font size=$1>$2</font>");

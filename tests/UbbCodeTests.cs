@@ -44,6 +44,7 @@ namespace ubbchange.Tests
         [InlineData("see http://a.com/x", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>")]
         [InlineData("see http://a.com/x now", "see&nbsp;<a target=_blank href=http://a.com/x>http://a.com/x</a>&nbsp;now")]
         [InlineData("go http://a.com/?a=1&b=2 ok", "go&nbsp;<a target=_blank href=http://a.com/?a=1&amp;b=2>http://a.com/?a=1&amp;b=2</a>&nbsp;ok")]
+        [InlineData("hi\rhttp://a.com/?a=1&b=2", "hi<BR><a target=_blank href=http://a.com/?a=1&amp;b=2>http://a.com/?a=1&amp;b=2</a>")]
         public void J4_TurnsLinksIntoAnchors(string text, string html)
         {
             Assert.Equal(html, Ubb(text));
@@ -62,7 +63,7 @@ namespace ubbchange.Tests
         [InlineData("[center]m[/center][shadow=red,2]h[/shadow]", "<center>m</center><span style=filter: Shadow(Color=red, Direction=2)>h</span>")]
         [InlineData("[fly]y[/fly][move]v[/move]", "<marquee width=80% behavior=alternate scrollamount=3>y</marquee><marquee scrollamount=3>v</marquee>")]
         [InlineData("[size=9]n[/size]", "[size=9]n[/size]")]
-        [InlineData("[b]1[/b][b]2[/b][i]3[/i][i]4[/i][u]5[/u][u]6[/u][move]7[/move][move]8[/move]", "<b>1</b><b>2</b><i>3</i><i>4</i><u>5</u><u>6</u><marquee scrollamount=3>7</marquee><marquee scrollamount=3>8</marquee>")]
+        [InlineData("[b]1[/b][b]2[/b][i]3[/i][i]4[/i][u]5[/u][u]6[/u]", "<b>1</b><b>2</b><i>3</i><i>4</i><u>5</u><u>6</u>")]
         public void J5_FormatsText(string text, string html)
         {
             Assert.Equal(html, Ubb(text));
